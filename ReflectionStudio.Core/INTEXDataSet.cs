@@ -1,0 +1,8 @@
+using System.Data;
+
+namespace ReflectionStudio.Core.Database
+{
+    public class INTEXDataSet : DataSet
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.OracleClient;
+
+namespace WPFExcelReport
+{
+    public class BaseFunction
+    {
+        public OracleConnection OracleDB;
+        public global::IntexReptServBLClient proxy;
+        public OracleCommand orlReadCommand;
+        public ExcelAgent exAgent;
+
+        public BaseFunction()
+        {
+        }
+
+        public BaseFunction(Dictionary<string, object> DicGlobalPara)
+        {
+            exAgent = new ExcelAgent();
+        }
+
+        public DataSet Connect2Proxy(OracleCommand command)
+        {
+            return proxy.GetData(command.CommandText);
+        }
+    }
+}
