@@ -57,6 +57,7 @@ namespace WPFExcelReport
             catch (Exception ex)
             {
                 Tracer.Error(ex.StackTrace, ex);
+                throw;
             }
         }
 
@@ -74,7 +75,7 @@ namespace WPFExcelReport
             exAgent.Open(localTempPath);
             exAgent.Company = "";
             exAgent.strExcelFile = strExcelFile;
-            string nowDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            string nowDate = DateTime.Now.ToString("yyyyMMdd");
             phy_sheet_tag = "Warehouse\\成品库存质量情况" + nowDate + ".xls";
             cpt_sheet_tag = DateTime.Now.ToShortTimeString().Replace(":", "");
 

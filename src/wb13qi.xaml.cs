@@ -159,6 +159,7 @@ namespace WPFExcelReport
             catch (Exception ex)
             {
                 Tracer.Error(ex.StackTrace, ex);
+                MessageBox.Show(ex.Message);
             }
 
         }
@@ -171,7 +172,15 @@ namespace WPFExcelReport
             m_DataX.proxy = proxy;
             m_rpt.exAgent = m_DataX.exAgent;
             m_rpt.dsSource = setUI;
-            m_rpt.REPORT2EXCEL("EXCEL");
+            try
+            {
+                m_rpt.REPORT2EXCEL("EXCEL");
+            }
+            catch (Exception ex)
+            {
+                Tracer.Error(ex.StackTrace, ex);
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }

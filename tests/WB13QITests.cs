@@ -47,13 +47,12 @@ public class WB13QITests
     }
 
     [Fact]
-    public void FailedServerCallLeavesTheGivenDataSet()
+    public void FailedServerCallIsPassedOnToTheScreen()
     {
         Environment.SetEnvironmentVariable("INTEX_DB", "Host=localhost;Port=1;Username=postgres;Password=postgres");
         Dictionary<string, object> dicParamater = Program.Parameters();
         Environment.SetEnvironmentVariable("INTEX_DB", null);
-        DataSet result = Query(dicParamater, "A", "A");
-        Assert.Empty(result.Tables);
+        Assert.ThrowsAny<Exception>(() => Query(dicParamater, "A", "A"));
     }
 
     [Fact]
@@ -68,7 +67,7 @@ public class WB13QITests
         report.dsSource = Query(dicParamater, "A", "A");
         report.REPORT2EXCEL("EXCEL");
 
-        string saved = "Warehouse/成品库存质量情况" + DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day + ".xls";
+        string saved = "Warehouse/成品库存质量情况" + DateTime.Now.ToString("yyyyMMdd") + ".xls";
         HSSFWorkbook workbook;
         using (FileStream stream = File.OpenRead(saved))
         {
