@@ -28,7 +28,7 @@ namespace WPFExcelReport
             DataSet dstmp = new DataSet();
             DataSet setResultTemp = new DataSet();
 
-            String STATUS = dwThis["ARTICLE"].ToString().Trim().Replace("'", "''");
+            String ARTICLE = dwThis["ARTICLE"].ToString().Trim().Replace("'", "''");
             String BATCH = dwThis["BATCH"].ToString().Trim().Replace("'", "''");
             try
             {
@@ -45,8 +45,8 @@ namespace WPFExcelReport
 		                                        "WHERE A.WBBBESCHICH = E.COLOR(+) AND A.WBBVERSANDKZ ='N' " +
 		                                        "   AND A.WBBWAKZ = 'F' AND A.WBBISTKLG >0 " +
                                                 "    AND A.WBBRWKRS||A.WBBRWLFD||A.WBBPOS = F.STKNR(+)" +
-		                                        " AND (TRIM(WBBART) LIKE '" + STATUS + "%' OR " +
-		                                        " '" + STATUS + "' ='A') " +
+		                                        " AND (TRIM(WBBART) LIKE '" + ARTICLE + "%' OR " +
+		                                        " '" + ARTICLE + "' ='A') " +
 		                                        "  AND (TRIM(WBBDPART) LIKE '" + BATCH + "%' OR '" + BATCH + "' ='A') " +
 		                                        " GROUP BY A.WBBART,A.WBBFARBE,A.WBBVAR,A.WBBBESCHICH,A.WBBFLZZUGDAT, " +
 		                                        " A.WBBDPART,E.COLORDES,REMARK ";

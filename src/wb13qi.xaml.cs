@@ -125,12 +125,12 @@ namespace WPFExcelReport
         {
             try
             {
-                String STATUS = txtArticle.Text.Trim();
+                String ARTICLE = txtArticle.Text.Trim();
                 String BATCH = txtBATCH.Text.Trim();
                 
-                if (STATUS == "")
+                if (ARTICLE == "")
                 {
-                    STATUS = 'A'.ToString();
+                    ARTICLE = 'A'.ToString();
                 }
 
                 if (BATCH == "")
@@ -144,7 +144,7 @@ namespace WPFExcelReport
 
                 DataRow row = table.NewRow();
 
-                row["ARTICLE"] = STATUS;
+                row["ARTICLE"] = ARTICLE;
                 row["BATCH"] = BATCH;
 
                 using (LongOperation wait = new LongOperation(this, "读取符合条件的记录"))
