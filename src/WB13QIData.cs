@@ -25,7 +25,6 @@ namespace WPFExcelReport
         }
         public DataSet BuildData(DataSet setResult, DataRow dwThis)
         {
-            DataSet dstmp = new DataSet();
             DataSet setResultTemp = new DataSet();
 
             String ARTICLE = dwThis["ARTICLE"].ToString().Trim().Replace("'", "''");

@@ -63,7 +63,6 @@ namespace WPFExcelReport
 
         public void REPORT2EXCEL(string fileType)
         {
-            Queue WorkQueueCopy = new Queue();
             string phy_sheet_tag = "";
             string cpt_sheet_tag = "";
 

@@ -94,7 +94,7 @@ namespace WPFExcelReport
                 this.iNTEXDataSet = (INTEXDataSet)this.FindResource("iNTEXDataSet");
 
                 this.setUI = (DataSet)TryFindResource("setUI");
-                if ((this.setUI == null))
+                if (this.setUI == null)
                 {
                     this.setUI = new DataSet();
                 }
@@ -130,12 +130,12 @@ namespace WPFExcelReport
                 
                 if (ARTICLE == "")
                 {
-                    ARTICLE = 'A'.ToString();
+                    ARTICLE = "A";
                 }
 
                 if (BATCH == "")
                 {
-                    BATCH = 'A'.ToString();
+                    BATCH = "A";
                 }
                 //条件结构
                 DataTable table = new DataTable("TableUI");
